@@ -1,12 +1,11 @@
 using System.Data;
 using Xunit;
+using static Rows;
 
 // Jobs 1-3: the admin account, through AccomodationData -> SqlClient -> stand-in -> MariaDB.
 public class AdminTests
 {
     readonly AccomodationData data = new AccomodationData();
-
-    static DataRow Single(DataTable rows) => (DataRow)Assert.Single(rows.Rows);
 
     bool SignsIn(string password) =>
         data.AdminLoginData(new AccomodationProperty { AdminUsername = "admin", AdminPassword = password }).Rows.Count == 1;
