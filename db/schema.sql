@@ -9,6 +9,19 @@ CREATE TABLE admin (
 );
 INSERT INTO admin VALUES ('admin', 'admin123', 'admin@example.com');
 
+CREATE TABLE users (
+  userid INT AUTO_INCREMENT PRIMARY KEY,
+  user_role VARCHAR(50), username VARCHAR(100), password VARCHAR(100), firstname VARCHAR(100),
+  lastname VARCHAR(100), gender VARCHAR(20), dob DATETIME, address TEXT, countryname VARCHAR(100),
+  statename VARCHAR(100), cityname VARCHAR(100), pincode DOUBLE, mobile DOUBLE, email_id VARCHAR(255),
+  seq_que VARCHAR(255), seq_ans VARCHAR(255), profile_image VARCHAR(255), status BOOLEAN, reg_date DATETIME
+);
+CREATE TABLE feedback (
+  fbid INT AUTO_INCREMENT PRIMARY KEY, username VARCHAR(100), email VARCHAR(255), fmsg TEXT, fmsgdate DATETIME
+);
+CREATE TABLE reply (
+  rid INT AUTO_INCREMENT PRIMARY KEY, fbid INT, username VARCHAR(100), rmsg TEXT, rmsgdate DATETIME
+);
 CREATE TABLE agents (
   agentid INT AUTO_INCREMENT PRIMARY KEY,
   a_name VARCHAR(100), a_city VARCHAR(100), a_state VARCHAR(100), a_country VARCHAR(100),
@@ -120,5 +133,66 @@ CREATE PROCEDURE UpdateAdsPlan(PlanId INT, plan_name VARCHAR(100), plan_amount D
 CREATE PROCEDURE DeleteAdsPlan(PlanId INT) DELETE FROM ads_plan WHERE plan_id = PlanId //
 
 CREATE PROCEDURE GetAdsPlanName(PlanId INT) SELECT p.* FROM ads_plan p WHERE p.plan_id = PlanId //
+
+-- Users: registration, sign-in, passwords, profile, administration
+CREATE PROCEDURE CheckUserName(UName VARCHAR(100))
+  SELECT EXISTS(SELECT 1 FROM users u WHERE u.username = UName) //
+
+CREATE PROCEDURE CheckUserEmail(Email VARCHAR(255))
+  SELECT EXISTS(SELECT 1 FROM users u WHERE u.email_id = Email) //
+
+CREATE PROCEDURE RegisterUser(user_role VARCHAR(50), username VARCHAR(100), password VARCHAR(100),
+    firstname VARCHAR(100), lastname VARCHAR(100), gender VARCHAR(20), dob DATETIME, address TEXT,
+    countryname VARCHAR(100), statename VARCHAR(100), cityname VARCHAR(100), pincode DOUBLE, mobile DOUBLE,
+    email_id VARCHAR(255), seq_que VARCHAR(255), seq_ans VARCHAR(255), profile_image VARCHAR(255),
+    status BOOLEAN, reg_date DATETIME)
+  INSERT INTO users (user_role, username, password, firstname, lastname, gender, dob, address, countryname,
+    statename, cityname, pincode, mobile, email_id, seq_que, seq_ans, profile_image, status, reg_date)
+  VALUES (user_role, username, password, firstname, lastname, gender, dob, address, countryname,
+    statename, cityname, pincode, mobile, email_id, seq_que, seq_ans, profile_image, status, reg_date) //
+
+CREATE PROCEDURE UserLoginData(UName VARCHAR(100), Password VARCHAR(100))
+  SELECT u.* FROM users u WHERE u.username = UName AND u.password = Password //
+
+CREATE PROCEDURE CheckUserStatus(UName VARCHAR(100), Password VARCHAR(100))
+  SELECT u.status FROM users u WHERE u.username = UName AND u.password = Password //
+
+CREATE PROCEDURE ChangePasswordUser(UName VARCHAR(100), Password VARCHAR(100))
+  UPDATE users u SET u.password = Password WHERE u.username = UName //
+
+CREATE PROCEDURE CheckEmail(Email VARCHAR(255)) SELECT u.* FROM users u WHERE u.email_id = Email //
+
+CREATE PROCEDURE GetUserProfile(UID INT) SELECT u.* FROM users u WHERE u.userid = UID //
+
+CREATE PROCEDURE UpdateUserProfile(Uid INT, Fname VARCHAR(100), Lname VARCHAR(100), Gender VARCHAR(20),
+    Dob DATETIME, Address TEXT, Cname VARCHAR(100), Sname VARCHAR(100), CTname VARCHAR(100), Pincode DOUBLE,
+    Mobile DOUBLE, Email VARCHAR(255), UImg VARCHAR(255))
+  UPDATE users u SET u.firstname = Fname, u.lastname = Lname, u.gender = Gender, u.dob = Dob,
+    u.address = Address, u.countryname = Cname, u.statename = Sname, u.cityname = CTname,
+    u.pincode = Pincode, u.mobile = Mobile, u.email_id = Email, u.profile_image = UImg
+  WHERE u.userid = Uid //
+
+CREATE PROCEDURE GetAllUserList() SELECT u.* FROM users u //
+
+CREATE PROCEDURE GetUserDetail(UID INT) SELECT u.* FROM users u WHERE u.userid = UID //
+
+CREATE PROCEDURE BlockUser(UID INT) UPDATE users u SET u.status = 0 WHERE u.userid = UID //
+
+CREATE PROCEDURE UnBlockUser(UID INT) UPDATE users u SET u.status = 1 WHERE u.userid = UID //
+
+-- Feedback and replies
+CREATE PROCEDURE InsertFeedback(username VARCHAR(100), email VARCHAR(255), fmsg TEXT, fmsgdate DATETIME)
+  INSERT INTO feedback (username, email, fmsg, fmsgdate) VALUES (username, email, fmsg, fmsgdate) //
+
+CREATE PROCEDURE GetFeedback() SELECT f.* FROM feedback f ORDER BY f.fmsgdate DESC, f.fbid DESC //
+
+CREATE PROCEDURE GetFeedBackbyFID(FID INT) SELECT f.* FROM feedback f WHERE f.fbid = FID //
+
+CREATE PROCEDURE DeleteFeedback(FBID INT) DELETE FROM feedback WHERE feedback.fbid = FBID //
+
+CREATE PROCEDURE InsertReply(FID INT, Uname VARCHAR(100), Msg TEXT, Date DATETIME)
+  INSERT INTO reply (fbid, username, rmsg, rmsgdate) VALUES (FID, Uname, Msg, Date) //
+
+CREATE PROCEDURE GetReplyByFID(FID INT) SELECT r.* FROM reply r WHERE r.fbid = FID //
 
 DELIMITER ;

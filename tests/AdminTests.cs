@@ -1,6 +1,6 @@
 using System.Data;
 using Xunit;
-using static Rows;
+using static TestData;
 
 // Jobs 1-3: the admin account, through AccomodationData -> SqlClient -> stand-in -> MariaDB.
 public class AdminTests

@@ -1,6 +1,6 @@
 using System.Linq;
 using Xunit;
-using static Rows;
+using static TestData;
 
 // Jobs 5-8 and 10: agents, property types and categories, locations, ad plans.
 public class CatalogueTests
