@@ -22,6 +22,21 @@ CREATE TABLE feedback (
 CREATE TABLE reply (
   rid INT AUTO_INCREMENT PRIMARY KEY, fbid INT, username VARCHAR(100), rmsg TEXT, rmsgdate DATETIME
 );
+CREATE TABLE property (
+  property_id INT AUTO_INCREMENT PRIMARY KEY, userid INT, propertyname VARCHAR(255), req_type VARCHAR(50),
+  property_type VARCHAR(100), category_name VARCHAR(100), construction_age VARCHAR(50), furnish VARCHAR(50),
+  p_range DOUBLE, p_address TEXT, countryname VARCHAR(100), statename VARCHAR(100), cityname VARCHAR(100),
+  pincode DOUBLE, bhk VARCHAR(20), total_floor VARCHAR(20), floor_no VARCHAR(20), facing VARCHAR(50),
+  bathroom VARCHAR(20), covered_area VARCHAR(50), features TEXT, pimage1 VARCHAR(255), pimage2 VARCHAR(255),
+  pimage3 VARCHAR(255), pimage4 VARCHAR(255), posting_date DATETIME, bookingstatus BOOLEAN, p_isactive BOOLEAN
+);
+CREATE TABLE booking (
+  booking_id INT AUTO_INCREMENT PRIMARY KEY, bproperty_id INT, bkuser_id INT, booking_date DATETIME
+);
+CREATE TABLE ads (
+  adv_id INT AUTO_INCREMENT PRIMARY KEY, userid INT, advname VARCHAR(255), property_id INT, plan_id INT,
+  description TEXT, startdate DATETIME, enddate DATETIME, status BOOLEAN
+);
 CREATE TABLE agents (
   agentid INT AUTO_INCREMENT PRIMARY KEY,
   a_name VARCHAR(100), a_city VARCHAR(100), a_state VARCHAR(100), a_country VARCHAR(100),
@@ -194,5 +209,120 @@ CREATE PROCEDURE InsertReply(FID INT, Uname VARCHAR(100), Msg TEXT, Date DATETIM
   INSERT INTO reply (fbid, username, rmsg, rmsgdate) VALUES (FID, Uname, Msg, Date) //
 
 CREATE PROCEDURE GetReplyByFID(FID INT) SELECT r.* FROM reply r WHERE r.fbid = FID //
+
+-- Properties: posting and moderation. The flags come as the strings 'true'/'false'.
+CREATE PROCEDURE InsertNewProperty(user_id INT, propertyname VARCHAR(255), req_type VARCHAR(50),
+    property_type VARCHAR(100), property_category VARCHAR(100), construction_age VARCHAR(50),
+    furnish VARCHAR(50), p_range DOUBLE, address TEXT, countryname VARCHAR(100), statename VARCHAR(100),
+    cityname VARCHAR(100), pincode DOUBLE, bhk VARCHAR(20), total_floor VARCHAR(20), floor_no VARCHAR(20),
+    facing VARCHAR(50), bathroom VARCHAR(20), covered_area VARCHAR(50), features TEXT, image1 VARCHAR(255),
+    image2 VARCHAR(255), image3 VARCHAR(255), image4 VARCHAR(255), posting_date DATETIME,
+    bookingstatus VARCHAR(5), isactive VARCHAR(5))
+  INSERT INTO property (userid, propertyname, req_type, property_type, category_name, construction_age,
+    furnish, p_range, p_address, countryname, statename, cityname, pincode, bhk, total_floor, floor_no,
+    facing, bathroom, covered_area, features, pimage1, pimage2, pimage3, pimage4, posting_date,
+    bookingstatus, p_isactive)
+  VALUES (user_id, propertyname, req_type, property_type, property_category, construction_age,
+    furnish, p_range, address, countryname, statename, cityname, pincode, bhk, total_floor, floor_no,
+    facing, bathroom, covered_area, features, image1, image2, image3, image4, posting_date,
+    bookingstatus = 'true', isactive = 'true') //
+
+CREATE PROCEDURE GetPropertybyUserid(UID INT) SELECT p.* FROM property p WHERE p.userid = UID //
+
+CREATE PROCEDURE GetPropertybyPropertyName(PID INT) SELECT p.* FROM property p WHERE p.property_id = PID //
+
+CREATE PROCEDURE UpdateProperty(PID INT, propertyname VARCHAR(255), req_type VARCHAR(50),
+    property_type VARCHAR(100), property_category VARCHAR(100), construction_age VARCHAR(50),
+    furnish VARCHAR(50), p_range DOUBLE, address TEXT, countryname VARCHAR(100), statename VARCHAR(100),
+    cityname VARCHAR(100), pincode DOUBLE, bhk VARCHAR(20), total_floor VARCHAR(20), floor_no VARCHAR(20),
+    facing VARCHAR(50), bathroom VARCHAR(20), covered_area VARCHAR(50), features TEXT, image1 VARCHAR(255),
+    image2 VARCHAR(255), image3 VARCHAR(255), image4 VARCHAR(255))
+  UPDATE property p SET p.propertyname = propertyname, p.req_type = req_type, p.property_type = property_type,
+    p.category_name = property_category, p.construction_age = construction_age, p.furnish = furnish,
+    p.p_range = p_range, p.p_address = address, p.countryname = countryname, p.statename = statename,
+    p.cityname = cityname, p.pincode = pincode, p.bhk = bhk, p.total_floor = total_floor,
+    p.floor_no = floor_no, p.facing = facing, p.bathroom = bathroom, p.covered_area = covered_area,
+    p.features = features, p.pimage1 = image1, p.pimage2 = image2, p.pimage3 = image3, p.pimage4 = image4
+  WHERE p.property_id = PID //
+
+CREATE PROCEDURE DeletePropertybyUser(PID INT, UID INT)
+  DELETE FROM property WHERE property.property_id = PID AND property.userid = UID //
+
+CREATE PROCEDURE GetPropertyInfo()
+  SELECT p.*, u.username FROM property p LEFT JOIN users u ON u.userid = p.userid //
+
+CREATE PROCEDURE GetPropertyDetails(PID INT)
+  SELECT p.*, u.username, u.firstname, u.lastname, u.mobile, u.email_id
+  FROM property p LEFT JOIN users u ON u.userid = p.userid WHERE p.property_id = PID //
+
+CREATE PROCEDURE BlockProperty(PID INT) UPDATE property p SET p.p_isactive = 0 WHERE p.property_id = PID //
+
+CREATE PROCEDURE UnBlockProperty(PID INT) UPDATE property p SET p.p_isactive = 1 WHERE p.property_id = PID //
+
+-- Search and listings; an empty or NULL criterion is not applied.
+CREATE PROCEDURE SearchProperty(ptype VARCHAR(100), req VARCHAR(50), state VARCHAR(100), city VARCHAR(100),
+    pcat VARCHAR(100), bhk VARCHAR(20), min DOUBLE, max DOUBLE)
+  SELECT p.* FROM property p
+  WHERE p.p_isactive AND p.p_range BETWEEN min AND max
+    AND (IFNULL(ptype, '') = '' OR p.property_type = ptype) AND (IFNULL(req, '') = '' OR p.req_type = req)
+    AND (IFNULL(state, '') = '' OR p.statename = state) AND (IFNULL(city, '') = '' OR p.cityname = city)
+    AND (IFNULL(pcat, '') = '' OR p.category_name = pcat) AND (IFNULL(bhk, '') = '' OR p.bhk = bhk) //
+
+CREATE PROCEDURE GetTopProperties()
+  SELECT p.* FROM property p WHERE p.p_isactive ORDER BY p.posting_date DESC, p.property_id DESC LIMIT 4 //
+
+CREATE PROCEDURE GetAllProperty()
+  SELECT p.* FROM property p WHERE p.p_isactive ORDER BY p.posting_date DESC, p.property_id DESC //
+
+CREATE PROCEDURE GetTopAgents() SELECT a.* FROM agents a ORDER BY a.agentid DESC LIMIT 4 //
+
+CREATE PROCEDURE SearchAgents(a_name VARCHAR(100), a_country VARCHAR(100), a_state VARCHAR(100), a_city VARCHAR(100))
+  SELECT a.* FROM agents a
+  WHERE a.a_name LIKE CONCAT('%', IFNULL(a_name, ''), '%')
+    AND (IFNULL(a_country, '') = '' OR a.a_country = a_country)
+    AND (IFNULL(a_state, '') = '' OR a.a_state = a_state) AND (IFNULL(a_city, '') = '' OR a.a_city = a_city) //
+
+-- Booking
+CREATE PROCEDURE BookProperty(pid INT, uid INT, bkdate DATETIME)
+BEGIN
+  INSERT INTO booking (bproperty_id, bkuser_id, booking_date) VALUES (pid, uid, bkdate);
+  UPDATE property p SET p.bookingstatus = 1 WHERE p.property_id = pid;
+END //
+
+CREATE PROCEDURE GetBookedPropertyList(uid INT)
+  SELECT p.*, b.booking_id, b.booking_date FROM booking b JOIN property p ON p.property_id = b.bproperty_id
+  WHERE b.bkuser_id = uid //
+
+CREATE PROCEDURE GetBookedPropertyByPID(pid INT) SELECT b.* FROM booking b WHERE b.bproperty_id = pid //
+
+CREATE PROCEDURE GetBookedPropertyName(uid INT)
+  SELECT p.property_id, p.propertyname FROM property p WHERE p.userid = uid AND p.bookingstatus //
+
+CREATE PROCEDURE GetBookedPropertyDetails(pid INT)
+  SELECT p.*, b.booking_date, u.username, u.firstname, u.lastname, u.mobile, u.email_id
+  FROM property p JOIN booking b ON b.bproperty_id = p.property_id JOIN users u ON u.userid = b.bkuser_id
+  WHERE p.property_id = pid //
+
+-- Ads
+CREATE PROCEDURE InsertAds(UID INT, AName VARCHAR(255), PID INT, PlanId INT, `Desc` TEXT, SDate DATETIME,
+    EDate DATETIME, Status VARCHAR(5))
+  INSERT INTO ads (userid, advname, property_id, plan_id, description, startdate, enddate, status)
+  VALUES (UID, AName, PID, PlanId, `Desc`, SDate, EDate, Status = 'true') //
+
+CREATE PROCEDURE GetAdsDetails()
+  SELECT a.*, u.username, p.propertyname, pl.plan_name FROM ads a LEFT JOIN users u ON u.userid = a.userid
+  LEFT JOIN property p ON p.property_id = a.property_id LEFT JOIN ads_plan pl ON pl.plan_id = a.plan_id //
+
+CREATE PROCEDURE BlockAds(AID INT) UPDATE ads a SET a.status = 0 WHERE a.adv_id = AID //
+
+CREATE PROCEDURE UnBlockAds(AID INT) UPDATE ads a SET a.status = 1 WHERE a.adv_id = AID //
+
+CREATE PROCEDURE GetAdsbyUser(UId INT)
+  SELECT a.*, p.propertyname, pl.plan_name FROM ads a LEFT JOIN property p ON p.property_id = a.property_id
+  LEFT JOIN ads_plan pl ON pl.plan_id = a.plan_id WHERE a.userid = UId //
+
+CREATE PROCEDURE GetAdsbyAdsid(AdsId INT) SELECT a.* FROM ads a WHERE a.adv_id = AdsId //
+
+CREATE PROCEDURE DeleteAds(AdsID INT) DELETE FROM ads WHERE adv_id = AdsID //
 
 DELIMITER ;
