@@ -17,7 +17,8 @@ mariadb accomodation < db/schema.sql
 
 dotnet build stubs -v quiet -nologo
 STANDIN_PORT=14330 dotnet stubs/bin/Debug/net10.0/TdsStandIn.dll &
-trap 'kill $!' EXIT
+standin=$!
+trap 'kill $standin' EXIT
 for _ in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/14330) 2>/dev/null && break; sleep 0.2; done
 
 case "${1:-test}" in

@@ -31,8 +31,6 @@ sealed class TdsSession(TcpClient client, string mariaDb)
 {
     const byte Done = 0xFD, DoneProc = 0xFE, DoneInProc = 0xFF;
     const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10;
-    // SQL_Latin1_General_CP1_CI_AS: LCID 0x0409, flags 0xD0, sort id 52.
-    static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
     readonly NetworkStream stream = client.GetStream();
     int packetSize = 4096;
 
@@ -43,14 +41,25 @@ sealed class TdsSession(TcpClient client, string mariaDb)
             try
             {
                 while (ReadMessage() is var (type, message) && message != null)
-                    Send(type switch
+                {
+                    byte[] reply;
+                    try
                     {
-                        0x12 => PreLoginResponse(),
-                        0x10 => LoginResponse(message),
-                        0x01 => Batch(message),
-                        0x03 => Rpc(message),
-                        _ => Failure($"TDS packet type {type} is not served by this stand-in", Done),
-                    });
+                        reply = type switch
+                        {
+                            0x12 => PreLoginResponse(),
+                            0x10 => LoginResponse(message),
+                            0x01 => Batch(message),
+                            0x03 => Rpc(message),
+                            _ => throw new NotSupportedException($"TDS packet type {type} is not served by this stand-in"),
+                        };
+                    }
+                    catch (Exception e) // the caller gets it as a SqlException, as from SQL Server
+                    {
+                        reply = Failure(e.Message, Done, (e as MySqlException)?.Number ?? 50000);
+                    }
+                    Send(reply);
+                }
             }
             catch (IOException) { } // the client went away
         }
@@ -117,7 +126,7 @@ sealed class TdsSession(TcpClient client, string mariaDb)
         packetSize = (int)BinaryPrimitives.ReadUInt32LittleEndian(login.AsSpan(8));
         var w = new Tokens();
         w.EnvChange(1, Tokens.BVarChar(new MySqlConnectionStringBuilder(mariaDb).Database), Tokens.BVarChar(""));
-        w.EnvChange(7, [(byte)Collation.Length, .. Collation], [0]);
+        w.EnvChange(7, [(byte)Tokens.Collation.Length, .. Tokens.Collation], [0]);
         w.EnvChange(4, Tokens.BVarChar(packetSize.ToString()), Tokens.BVarChar(""));
         var ack = new Tokens();
         ack.Bytes(1, 0x74, 0x00, 0x00, 0x04); // SQL interface, TDS 7.4
@@ -135,7 +144,7 @@ sealed class TdsSession(TcpClient client, string mariaDb)
         var text = Encoding.Unicode.GetString(message, AllHeadersLength(message), message.Length - AllHeadersLength(message)).Trim();
         return Regex.IsMatch(text, @"^\w+$")
             ? Call(text, [], Done)
-            : Failure("This stand-in runs only a batch that names one stored procedure", Done);
+            : throw new NotSupportedException("This stand-in runs only a batch that names one stored procedure");
     }
 
     static int AllHeadersLength(byte[] message) => (int)BinaryPrimitives.ReadUInt32LittleEndian(message);
@@ -144,7 +153,7 @@ sealed class TdsSession(TcpClient client, string mariaDb)
     {
         int pos = AllHeadersLength(m);
         int nameLength = U16(m, ref pos);
-        if (nameLength == 0xFFFF) return Failure("Procedures by id are not served by this stand-in", DoneProc);
+        if (nameLength == 0xFFFF) throw new NotSupportedException("Procedures by id are not served by this stand-in");
         var procedure = Encoding.Unicode.GetString(m, pos, nameLength * 2);
         pos += nameLength * 2 + 2; // name, option flags
         var parameters = new List<MySqlParameter>();
@@ -210,46 +219,39 @@ sealed class TdsSession(TcpClient client, string mariaDb)
     byte[] Call(string procedure, List<MySqlParameter> parameters, byte doneToken)
     {
         var w = new Tokens();
-        try
+        using var db = new MySqlConnection(mariaDb);
+        db.Open();
+        using var cmd = new MySqlCommand(procedure, db) { CommandType = CommandType.StoredProcedure };
+        cmd.Parameters.AddRange(parameters.ToArray());
+        using var reader = cmd.ExecuteReader();
+        do
         {
-            using var db = new MySqlConnection(mariaDb);
-            db.Open();
-            using var cmd = new MySqlCommand(procedure, db) { CommandType = CommandType.StoredProcedure };
-            cmd.Parameters.AddRange(parameters.ToArray());
-            using var reader = cmd.ExecuteReader();
-            do
+            if (reader.FieldCount == 0) continue;
+            var columns = reader.GetColumnSchema();
+            w.Byte(0x81); // COLMETADATA
+            w.UShort((ushort)columns.Count);
+            foreach (var column in columns)
             {
-                if (reader.FieldCount == 0) continue;
-                var columns = reader.GetColumnSchema();
-                w.Byte(0x81); // COLMETADATA
-                w.UShort((ushort)columns.Count);
-                foreach (var column in columns)
-                {
-                    w.Bytes(0, 0, 0, 0, 1, 0); // user type, flags: nullable
-                    w.TypeInfo(column.DataType, (byte)(column.NumericScale ?? 0));
-                    w.Bytes(Tokens.BVarChar(column.ColumnName));
-                }
-                long rows = 0;
-                for (; reader.Read(); rows++)
-                {
-                    w.Byte(0xD1); // ROW
-                    for (int i = 0; i < columns.Count; i++)
-                        w.Value(columns[i].DataType, (byte)(columns[i].NumericScale ?? 0), reader.GetValue(i));
-                }
-                w.Done(DoneInProc, DoneMore | DoneCount, 0, rows);
-            } while (reader.NextResult());
-            reader.Close();
-            if (doneToken == DoneProc) w.Bytes(0x79, 0, 0, 0, 0); // RETURNSTATUS 0
-            w.Done(doneToken, reader.RecordsAffected >= 0 ? DoneCount : (ushort)0, 0, Math.Max(reader.RecordsAffected, 0));
-            return w.ToArray();
-        }
-        catch (Exception e) when (e is MySqlException or NotSupportedException)
-        {
-            return Failure(e.Message, doneToken, e is MySqlException my ? my.Number : 50000, procedure);
-        }
+                w.Bytes(0, 0, 0, 0, 1, 0); // user type, flags: nullable
+                w.TypeInfo(column.DataType, (byte)(column.NumericScale ?? 0));
+                w.Bytes(Tokens.BVarChar(column.ColumnName));
+            }
+            long rows = 0;
+            for (; reader.Read(); rows++)
+            {
+                w.Byte(0xD1); // ROW
+                for (int i = 0; i < columns.Count; i++)
+                    w.Value(columns[i].DataType, (byte)(columns[i].NumericScale ?? 0), reader.GetValue(i));
+            }
+            w.Done(DoneInProc, DoneMore | DoneCount, 0, rows);
+        } while (reader.NextResult());
+        reader.Close();
+        if (doneToken == DoneProc) w.Bytes(0x79, 0, 0, 0, 0); // RETURNSTATUS 0
+        w.Done(doneToken, reader.RecordsAffected >= 0 ? DoneCount : (ushort)0, 0, Math.Max(reader.RecordsAffected, 0));
+        return w.ToArray();
     }
 
-    static byte[] Failure(string message, byte doneToken, int number = 50000, string procedure = "")
+    static byte[] Failure(string message, byte doneToken, int number = 50000)
     {
         var w = new Tokens();
         var body = new Tokens();
@@ -258,7 +260,7 @@ sealed class TdsSession(TcpClient client, string mariaDb)
         body.UShort((ushort)message.Length);
         body.Bytes(Encoding.Unicode.GetBytes(message));
         body.Bytes(Tokens.BVarChar("stand-in"));
-        body.Bytes(Tokens.BVarChar(procedure));
+        body.Bytes(Tokens.BVarChar(""));
         body.Int(1);
         w.Byte(0xAA); // ERROR
         w.UShort((ushort)body.Length);
@@ -272,6 +274,8 @@ sealed class TdsSession(TcpClient client, string mariaDb)
 sealed class Tokens
 {
     static readonly DateTime Epoch = new(1900, 1, 1);
+    // SQL_Latin1_General_CP1_CI_AS: LCID 0x0409, flags 0xD0, sort id 52.
+    public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
     readonly MemoryStream buffer = new();
     public int Length => (int)buffer.Length;
     public byte[] ToArray() => buffer.ToArray();
@@ -318,7 +322,7 @@ sealed class Tokens
         else if (kind == typeof(double)) Bytes(0x6D, 8);
         else if (kind == typeof(decimal)) Bytes(0x6A, 17, 38, scale);
         else if (kind == typeof(DateTime)) Bytes(0x6F, 8);
-        else Bytes(0xE7, 0xFF, 0xFF, 0x09, 0x04, 0xD0, 0x00, 0x34);
+        else { Bytes(0xE7, 0xFF, 0xFF); Bytes(Collation); }
     }
 
     public void Value(Type type, byte scale, object value)
