@@ -141,7 +141,8 @@ sealed class TdsSession(TcpClient client, string mariaDb)
 
     byte[] Batch(byte[] message)
     {
-        var text = Encoding.Unicode.GetString(message, AllHeadersLength(message), message.Length - AllHeadersLength(message)).Trim();
+        int start = AllHeadersLength(message);
+        var text = Encoding.Unicode.GetString(message, start, message.Length - start).Trim();
         return Regex.IsMatch(text, @"^\w+$")
             ? Call(text, [], Done)
             : throw new NotSupportedException("This stand-in runs only a batch that names one stored procedure");
