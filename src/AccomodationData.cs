@@ -39,8 +39,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@UName", AP.AdminUsername);
         cmd.Parameters.AddWithValue("@Password", AP.AdminPassword);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public DataTable CheckAdminEmail(AccomodationProperty AP)
@@ -79,8 +85,14 @@ public class AccomodationData
        cmd.CommandType = CommandType.StoredProcedure;
        cmd.Parameters.AddWithValue("@UID", UserID);
        con.Open();
-       cmd.ExecuteNonQuery();
-       con.Close();        
+       try
+       {
+           cmd.ExecuteNonQuery();
+       }
+       finally
+       {
+           con.Close();
+       }
     }
 
     public void UnBlockUser(int UserID)
@@ -89,8 +101,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@UID", UserID);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void InsertAgents(AccomodationProperty AP)
@@ -105,8 +123,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@AEmail", AP.a_email);
         cmd.Parameters.AddWithValue("@AImage", AP.a_image);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
 
     }
 
@@ -116,8 +140,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("AID", AP.agentid);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
     public DataTable GetAgents()
     {
@@ -144,8 +174,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@PType", AP.property_type);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void UpdatePropertyType(AccomodationProperty AP)
@@ -155,8 +191,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@PTypeId", AP.ptype_id);
         cmd.Parameters.AddWithValue("@PType", AP.property_type);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void DeletePropertyType(int property_id)
@@ -165,8 +207,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@PTypeId", property_id);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void InsertPropertyCategory(AccomodationProperty AP)
@@ -176,8 +224,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@PType", AP.property_type);
         cmd.Parameters.AddWithValue("@PCategory", AP.category_name);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void UpdatePropertyCategory(AccomodationProperty AP)
@@ -188,8 +242,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@PType", AP.property_type);
         cmd.Parameters.AddWithValue("@PCategory", AP.category_name);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void DeletePropertyCategory(int pcategory_id)
@@ -198,8 +258,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@PCId", pcategory_id);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public DataTable GetPropertyCategory()
@@ -239,8 +305,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@PID", PID);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
 
@@ -250,8 +322,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@PID", PID);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public DataTable GetAdsPlan()
@@ -272,8 +350,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@plan_amount", AP.plan_amount);
         cmd.Parameters.AddWithValue("@plan_validity", AP.plan_validity);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void UpdateAdsPlan(AccomodationProperty AP)
@@ -285,8 +369,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@plan_amount", AP.plan_amount);
         cmd.Parameters.AddWithValue("@plan_validity", AP.plan_validity);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void DeleteAdsPlan(int planid)
@@ -295,8 +385,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@PlanId", planid);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public DataTable GetAdsDetails()
@@ -315,8 +411,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@AID", AdsId);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
 
@@ -326,8 +428,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@AID", AdsId);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public DataTable GetCountries()
@@ -346,8 +454,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@CName", AP.countryname);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void DeleteCountry(int countryid)
@@ -356,8 +470,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@Cid", countryid);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
 
@@ -390,8 +510,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@CName", AP.countryname);
         cmd.Parameters.AddWithValue("@SName", AP.statename);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void DeleteState(int SID)
@@ -400,8 +526,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@Sid", SID);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
 
@@ -423,8 +555,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@SName", AP.statename);
         cmd.Parameters.AddWithValue("@CTName", AP.cityname);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void DeleteCity(int CTID)
@@ -433,8 +571,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@CTid", CTID);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
 
@@ -464,8 +608,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@FBID", AP.fbid);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public void InsertFeedback(AccomodationProperty AP)
@@ -477,8 +627,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@fmsg", AP.fmsg);
         cmd.Parameters.AddWithValue("@fmsgdate", DateTime.Now); 
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public DataTable GetFeedBackbyFID(int FID)
@@ -510,8 +666,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@Msg", AP.rmsg);
         cmd.Parameters.AddWithValue("@Date",DateTime.Now);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public DataTable UserLoginData(AccomodationProperty AP)
@@ -533,8 +695,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@UName", AP.username);
         cmd.Parameters.AddWithValue("@Password", AP.password);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public DataTable CheckEmail(AccomodationProperty AP)
@@ -554,9 +722,15 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@Email", Email);
         con.Open();
-        bool exists = Convert.ToBoolean(cmd.ExecuteScalar());
-        con.Close();
-        return exists;
+        try
+        {
+            bool exists = Convert.ToBoolean(cmd.ExecuteScalar());
+            return exists;
+        }
+        finally
+        {
+            con.Close();
+        }
      }
         
 
@@ -566,9 +740,15 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@UName", UserName);
         con.Open();
-        bool exists = Convert.ToBoolean(cmd.ExecuteScalar());
-        con.Close();
-        return exists;
+        try
+        {
+            bool exists = Convert.ToBoolean(cmd.ExecuteScalar());
+            return exists;
+        }
+        finally
+        {
+            con.Close();
+        }
      }
 
     public bool CheckUserStatus(AccomodationProperty AP)
@@ -579,8 +759,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@UName",AP.username);
         cmd.Parameters.AddWithValue("@Password",AP.password);
         con.Open();
-        count = Convert.ToBoolean(cmd.ExecuteScalar());
-        con.Close();
+        try
+        {
+            count = Convert.ToBoolean(cmd.ExecuteScalar());
+        }
+        finally
+        {
+            con.Close();
+        }
         return count;
     }
 
@@ -608,8 +794,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@status",true);
         cmd.Parameters.AddWithValue("@reg_date",DateTime.Now);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
     public DataTable GetUserProfile(int userid)
     {
@@ -646,8 +838,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@uid", AP.bkuser_id);
         cmd.Parameters.AddWithValue("@bkdate", DateTime.Now); 
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
     public DataTable GetBookedPropertyList(AccomodationProperty AP)
     {
@@ -689,8 +887,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@Email", AP.email);
         cmd.Parameters.AddWithValue("@UImg", AP.profile_image);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
 
     }
 
@@ -726,8 +930,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@bookingstatus","false");
         cmd.Parameters.AddWithValue("@isactive", "false");
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
 
@@ -793,8 +1003,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@image3", AP.pimage3);
         cmd.Parameters.AddWithValue("@image4", AP.pimage4);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
     public void DeletePropertybyUser(AccomodationProperty AP)
     {
@@ -803,8 +1019,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@PID", AP.property_id);
         cmd.Parameters.AddWithValue("@UID", AP.userid);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public DataTable GetBookedPropertyDetails(int pid)
@@ -854,8 +1076,14 @@ public class AccomodationData
         cmd.Parameters.AddWithValue("@EDate", AP.enddate);
         cmd.Parameters.AddWithValue("@Status", "true");
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
 
     }
 
@@ -887,8 +1115,14 @@ public class AccomodationData
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@AdsID", AP.adv_id);
         con.Open();
-        cmd.ExecuteNonQuery();
-        con.Close();
+        try
+        {
+            cmd.ExecuteNonQuery();
+        }
+        finally
+        {
+            con.Close();
+        }
     }
 
     public DataTable SearchAgents(AccomodationProperty AP)
