@@ -56,7 +56,7 @@ sealed class TdsSession(TcpClient client, string mariaDb)
                     }
                     catch (Exception e) // the caller gets it as a SqlException, as from SQL Server
                     {
-                        reply = Failure(e.Message, Done, (e as MySqlException)?.Number ?? 50000);
+                        reply = Failure(e.Message, (e as MySqlException)?.Number ?? 50000);
                     }
                     Send(reply);
                 }
@@ -211,7 +211,7 @@ sealed class TdsSession(TcpClient client, string mariaDb)
             0x6A or 0x6C => new SqlDecimal(precision, scale, v[0] == 1, BinaryPrimitives.ReadInt32LittleEndian(v[1..]),
                 BinaryPrimitives.ReadInt32LittleEndian(v[5..]), BinaryPrimitives.ReadInt32LittleEndian(v[9..]),
                 size > 13 ? BinaryPrimitives.ReadInt32LittleEndian(v[13..]) : 0).Value,
-            0x6F when size == 8 => new DateTime(1900, 1, 1).AddDays(BinaryPrimitives.ReadInt32LittleEndian(v))
+            0x6F when size == 8 => Tokens.Epoch.AddDays(BinaryPrimitives.ReadInt32LittleEndian(v))
                 .AddTicks(BinaryPrimitives.ReadUInt32LittleEndian(v[4..]) * TimeSpan.TicksPerSecond / 300),
             _ => throw new NotSupportedException($"TDS type 0x{type:X2} is not served by this stand-in"),
         };
@@ -252,7 +252,7 @@ sealed class TdsSession(TcpClient client, string mariaDb)
         return w.ToArray();
     }
 
-    static byte[] Failure(string message, byte doneToken, int number = 50000)
+    static byte[] Failure(string message, int number)
     {
         var w = new Tokens();
         var body = new Tokens();
@@ -266,7 +266,7 @@ sealed class TdsSession(TcpClient client, string mariaDb)
         w.Byte(0xAA); // ERROR
         w.UShort((ushort)body.Length);
         w.Bytes(body.ToArray());
-        w.Done(doneToken, DoneError, 0, 0);
+        w.Done(Done, DoneError, 0, 0);
         return w.ToArray();
     }
 }
@@ -274,7 +274,7 @@ sealed class TdsSession(TcpClient client, string mariaDb)
 // A growing buffer of TDS tokens, little-endian as TDS sends them.
 sealed class Tokens
 {
-    static readonly DateTime Epoch = new(1900, 1, 1);
+    public static readonly DateTime Epoch = new(1900, 1, 1); // of TDS's DATETIME
     // SQL_Latin1_General_CP1_CI_AS: LCID 0x0409, flags 0xD0, sort id 52.
     public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
     readonly MemoryStream buffer = new();
