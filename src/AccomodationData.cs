@@ -201,11 +201,11 @@ public class AccomodationData
         }
     }
 
-    public void DeletePropertyType(int property_id)
+    public void DeletePropertyType(int ptype_id)
     {
         cmd = new SqlCommand("DeletePropertyType", con);
         cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddWithValue("@PTypeId", property_id);
+        cmd.Parameters.AddWithValue("@PTypeId", ptype_id);
         con.Open();
         try
         {
@@ -1087,11 +1087,11 @@ public class AccomodationData
 
     }
 
-    public DataTable GetAdsbyUser(int Useid)
+    public DataTable GetAdsbyUser(int userid)
     {
         cmd = new SqlCommand("GetAdsbyUser", con);
         cmd.CommandType = CommandType.StoredProcedure;
-        cmd.Parameters.AddWithValue("@UId", Useid);
+        cmd.Parameters.AddWithValue("@UId", userid);
         da = new SqlDataAdapter(cmd);
         dt = new DataTable();
         da.Fill(dt);
