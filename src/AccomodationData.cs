@@ -584,7 +584,7 @@ public class AccomodationData
 
     public DataTable GetCitiesbyState(string SName)
     {
-        cmd = new SqlCommand("GetCitiesbyState", con); ;
+        cmd = new SqlCommand("GetCitiesbyState", con);
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@SName", SName);
         da = new SqlDataAdapter(cmd);
@@ -724,8 +724,7 @@ public class AccomodationData
         con.Open();
         try
         {
-            bool exists = Convert.ToBoolean(cmd.ExecuteScalar());
-            return exists;
+            return Convert.ToBoolean(cmd.ExecuteScalar());
         }
         finally
         {
@@ -742,8 +741,7 @@ public class AccomodationData
         con.Open();
         try
         {
-            bool exists = Convert.ToBoolean(cmd.ExecuteScalar());
-            return exists;
+            return Convert.ToBoolean(cmd.ExecuteScalar());
         }
         finally
         {
@@ -753,7 +751,6 @@ public class AccomodationData
 
     public bool CheckUserStatus(AccomodationProperty AP)
     {
-        bool count = false;
         cmd = new SqlCommand("CheckUserStatus", con);
         cmd.CommandType = CommandType.StoredProcedure;
         cmd.Parameters.AddWithValue("@UName",AP.username);
@@ -761,13 +758,12 @@ public class AccomodationData
         con.Open();
         try
         {
-            count = Convert.ToBoolean(cmd.ExecuteScalar());
+            return Convert.ToBoolean(cmd.ExecuteScalar());
         }
         finally
         {
             con.Close();
         }
-        return count;
     }
 
     public void RegisterUser(AccomodationProperty AP)
