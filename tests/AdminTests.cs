@@ -2,7 +2,8 @@ using System.Data;
 using Xunit;
 using static TestData;
 
-// Jobs 1-3: the admin account, through AccomodationData -> SqlClient -> stand-in -> MariaDB.
+// The admin account: sign-in, password change and recovery, through
+// AccomodationData -> SqlClient -> stand-in -> MariaDB.
 public class AdminTests
 {
     readonly AccomodationData data = new AccomodationData();

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static TestData;
 
-// Jobs 5-8 and 10: agents, property types and categories, locations, ad plans.
+// The catalogue: agents, property types and categories, locations, ad plans.
 public class CatalogueTests
 {
     readonly AccomodationData data = new AccomodationData();

@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 using static TestData;
 
-// Jobs 9, 11 and 19-25: posting, moderation, search, listings, booking and ads. Each test posts in a
+// Properties: posting, moderation, search, listings, booking and ads. Each test posts in a
 // state of its own, so searches see only that test's properties.
 public class PropertyTests
 {

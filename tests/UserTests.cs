@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 using static TestData;
 
-// Jobs 4 and 12-18: registration, sign-in, passwords, profile, user administration, feedback.
+// Users: registration, sign-in, passwords, profile, user administration, feedback.
 public class UserTests
 {
     readonly AccomodationData data = new AccomodationData();
